@@ -1,0 +1,9 @@
+/// <summary>
+/// None is first, so it is the zero default value.
+/// </summary>
+public enum AirForceTier
+{
+	None,
+	PatrolingAttack,
+	StayInAir
+}

@@ -1,0 +1,12 @@
+namespace ChartboostSDK
+{
+    /// <summary>
+    /// Ignore is zero and so the default behavior.
+    /// </summary>
+    public enum CBStatusBarBehavior
+    {
+        Ignore,
+        RespectButtons,
+        Respect
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+using GooglePlayGames;
+
+namespace GooglePlayGames.BasicApi.Nearby
+{
+    public interface IMessageListener
+    {
+        /// <summary>
+        /// isReliableMessage tells the receiver which delivery mode carried the data.
+        /// </summary>
+        void OnMessageReceived(string remoteEndpointId, byte[] data, bool isReliableMessage);
+
+        void OnRemoteEndpointDisconnected(string remoteEndpointId);
+    }
+}
