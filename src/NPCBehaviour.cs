@@ -1182,7 +1182,7 @@ public class NPCBehaviour : MonoBehaviour
             NPC_Mover.RotateSpeed = NPC_BehaviourType.rotatespeed;
         }
         print("LOL I Hate you");
-        NPC_BehaviourType.fenvimex_cd = 0.0f;
+        NPC_BehaviourType.nawaz_cd = 0.0f;
         NPC_State.ChangeNPCState(NPCStates.Search);
     }
 

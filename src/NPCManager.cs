@@ -165,6 +165,10 @@ public class NPCManager : MonoBehaviour {
                 LevelManager.Instance.InstantiateLevel(); 
             }
         }
+        else
+        {
+            StartBattleForMainMenu();
+        }
     }
 	
 	void FixedUpdate ()
@@ -278,11 +282,11 @@ public class NPCManager : MonoBehaviour {
                     {
                         distance = temp;
 
-                        // A fire weapon stops scanning this pass when the nearest target is an air
+                        // A melee weapon stops scanning this pass when the nearest target is an air
                         // unit, but distance has already been lowered, so farther ground units in
                         // the pass are skipped.
-                        if ((Targets_POI[pois].AI.GetBehaviouType().Type == NPCTypes.AirWithContinueFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == FireType.Fire)
-                            || (Targets_POI[pois].AI.GetBehaviouType().Type == NPCTypes.AirWithStaticFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == FireType.Fire))
+                        if ((Targets_POI[pois].AI.GetBehaviouType().Type == NPCTypes.AirWithContinueFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.MELEE)
+                            || (Targets_POI[pois].AI.GetBehaviouType().Type == NPCTypes.AirWithStaticFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.MELEE))
                         {
                             break;
                         }
@@ -560,7 +564,7 @@ public class NPCManager : MonoBehaviour {
 
                 G.tag = ParentObj.gameObject.tag;
 
-                if (NPCSpawner.Instance.Placing == RowPlace.Initial1)
+                if (NPCSpawner.Instance.Placing == NPCSpawner.PlacingType.OnePlane)
                 {
                     G.SetActive(false);
                 }

@@ -140,6 +140,12 @@ public class NPCSpawner : MonoBehaviour
 					else
 						removal = true;
 				}
+				// On one plane a press on a unit removes it and a press anywhere else places.
+				else if (Input.GetMouseButtonDown(0) && UsingUI && Placing == PlacingType.OnePlane)
+				{
+					removal = hit.collider.gameObject.layer == 10 || hit.collider.gameObject.layer == 11;
+					placing = !removal;
+				}
 				
 				// Releasing the mouse ends both modes, so the next press picks its mode again.
 				if (Input.GetMouseButtonUp(0))
@@ -149,10 +155,14 @@ public class NPCSpawner : MonoBehaviour
 				}
 
 				if(placing)
-					OnCellPlacing(hit);
+				{
+					if (Placing == PlacingType.PerCell) OnCellPlacing(hit); else OnPlanePlacing(hit);
+				}
 
 				if (removal)
-					OnCellRemoval(hit);
+				{
+					if (Placing == PlacingType.PerCell) OnCellRemoval(hit); else OnPlaneRemoval(hit);
+				}
             }
         }
     }
@@ -221,6 +231,7 @@ public class NPCSpawner : MonoBehaviour
                     }
 
                     countA++;
+                    if (GameManager.Instance.MetaOfPlayer.CharacterName == "Kamikaze") MeleePlacedA++;
                     if (GameManager.Instance.Sandbox)
                     {
                         UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
@@ -280,6 +291,7 @@ public class NPCSpawner : MonoBehaviour
                     }
 
                     countB++;
+                    if (GameManager.Instance.MetaOfPlayer.CharacterName == "Kamikaze") MeleePlacedB++;
                     UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
 
                     AssignCharacterProperties(Obj, NPCTeams.TeamB);
