@@ -52,4 +52,73 @@ public class ScenePiecesTests
         Assert.Null(Host.Find("Ball"));
         Assert.InRange(Host.Find("Explosion(Clone)").transform.position.z, 1f, 2f);
     }
+
+    [Fact]
+    public void MainMenuBattleStartsWithTheSceneAndItsUnitsFightTheirOpponents()
+    {
+        Stage.Fresh();
+        Stage.Open("MainMenu");
+        Host.Run(3);
+        NPCManager manager = Stage.Find<NPCManager>("NPCManager");
+        Assert.Equal(2, manager.TeamACount);
+        Assert.Equal(2, manager.TeamBCount);
+        NPCBehaviour a = Stage.Find<NPCBehaviour>("SwordsmanTeamA"), b = Stage.Find<NPCBehaviour>("SwordsmanTeamB");
+        Assert.Equal(NPCStates.Attack, a.GetStateMachine().CurrentState);
+        Assert.Same(b, a.TargetAI_B);
+        Assert.Same(a, b.TargetAI_B);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void InAndOutButtonsSwapThemselvesAndMoveTheInfoPanel()
+    {
+        Stage.Fresh();
+        GameManager.Instance.Sandbox = true;
+        Stage.Open("GamePlay");
+        Transform info = Host.Find("InfoPanel").transform;
+        Assert.True(Host.PressButton("InButton"));
+        Assert.Null(Host.Find("InButton"));
+        Assert.NotNull(Host.Find("OutButton"));
+        Assert.Equal(new Vector3(0, -400, 0), info.localPosition);
+        Assert.True(Host.PressButton("OutButton"));
+        Assert.NotNull(Host.Find("InButton"));
+        Assert.Equal(Vector3.zero, info.localPosition);
+    }
+
+    [Fact]
+    public void AirPlaneSoundPlaysOnceAtATimeAndEnds()
+    {
+        Stage.Fresh();
+        AirPlaneMoveSound sound = null;
+        Host.Build(delegate
+        {
+            sound = new GameObject("Engine").AddComponent<AirPlaneMoveSound>();
+            sound.Source = sound.gameObject.AddComponent<AudioSource>();
+            sound.EngineSound = AudioClip.Create("Engine", 44100, 1, 44100, false);
+        });
+        sound.CallSound();
+        Assert.True(sound.Source.isPlaying);
+        Host.Run(0.5f);
+        sound.CallSound();
+        Host.Run(0.6f);
+        Assert.False(sound.Source.isPlaying);
+        sound.CallSound();
+        sound.EndSound();
+        Assert.False(sound.Source.isPlaying);
+    }
+
+    [Fact]
+    public void AdPluginPiecesReachTheAndroidActivity()
+    {
+        Stage.Fresh();
+        Assert.False(AdvertisementIdentifierWrapper.init("Admanager"));
+        Assert.Contains("[Android] com.consoliadsplugin.helper.AdvertisingIDUnityWrapper.getInstance()", Host.Log);
+        Assert.Contains(Host.Log, line => line.StartsWith("[Android] com.consoliadsplugin.helper.AdvertisingIDUnityWrapper.getInstance.generateAdvertisingId(") && line.EndsWith(", Admanager)"));
+
+        System.Type bridge = typeof(AdvertisementIdentifierWrapper).Assembly.GetType("AudienceNetwork.Utility.AdUtilityBridge");
+        object instance = bridge.GetField("Instance").GetValue(null);
+        Assert.Equal("AdUtilityBridgeAndroid", instance.GetType().Name);
+        Assert.Equal(0.0, bridge.GetMethod("deviceWidth").Invoke(instance, null));
+        Assert.Contains(Host.Log, line => line.EndsWith("getResources.getDisplayMetrics.widthPixels"));
+    }
 }

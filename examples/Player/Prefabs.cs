@@ -106,6 +106,7 @@ public static partial class GameScenes
         kind.BloodEffect = blood;
         kind.EffectPoint = Obj("EffectPoint", unit.transform, new Vector3(0, 1, 0));
         kind.Particle = Effect(name + "DeathEffect", 1f);
+        kind.retreatCoolDown = 2;
         kind.rotatespeed = 90;
         kind.AttackRotateSpeed = 180;
         unit.GetComponent<NPCWeapon>().Weapon = weapon;
@@ -115,7 +116,11 @@ public static partial class GameScenes
         behaviour.lookAtSpeed = 10;
         behaviour.StrafeRange = weapon == NPCWeapons.MELEE ? 50 : 1000;
         behaviour.Levels = new[] { Obj("0", unit.transform), Obj("1", unit.transform) };
-        foreach (GameObject level in behaviour.Levels) Mesh(level, name);
+        foreach (GameObject level in behaviour.Levels)
+        {
+            level.AddComponent<SkinnedMeshRenderer>().sharedMaterial = Paint(name);
+            level.AddComponent<NPCMaterial>();
+        }
         Mesh(Obj("Badge", unit.transform), "Badge_Edit");
 
         if (weapon == NPCWeapons.MELEE)

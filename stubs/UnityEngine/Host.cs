@@ -441,6 +441,7 @@ namespace UnityEngine.SceneManagement
             Time.timeSinceLevelLoad = 0;
             Debug.Log("[Scene] " + name);
             Host.Build(build);
+            Runtime.RunStarts();
         }
 
         internal static void Clear() { active = null; pending = null; pendingOperation = null; }

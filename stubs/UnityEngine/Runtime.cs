@@ -314,8 +314,13 @@ namespace UnityEngine
 
         internal static void RunStarts()
         {
-            foreach (Component c in Behaviours())
-                if (!c.destroyed && c.owner.activeInHierarchy && started.Add(c)) Call(c, "Start");
+            bool any = true;
+            while (any)
+            {
+                any = false;
+                foreach (Component c in Behaviours())
+                    if (!c.destroyed && c.owner.activeInHierarchy && started.Add(c)) { any = true; Call(c, "Start"); }
+            }
         }
 
         internal static void Broadcast(string message)
