@@ -14,12 +14,12 @@ public static class Stage
         Host.Reset();
         Host.Echo = false;
         Host.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "bsim-tests", Guid.NewGuid().ToString("N")));
+        GameScenes.Placing = placing;
+        GameScenes.Register();
         typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         SaveData.Instance = new SaveData();
         GSF_SplashScreen.Num = "2";
         GSF_SplashScreen.IsDayShow = GSF_SplashScreen.IsUpdateShow = false;
-        GameScenes.Placing = placing;
-        GameScenes.Register();
     }
 
     public static void Open(string scene)
