@@ -26,6 +26,17 @@ public class CameraMovement : MonoBehaviour
         StartCoroutine(Shake(0.1f, 0.1f));
     }
 
+    // The action camera switches this camera off, which ends its shakes half-way; settle it here.
+    void OnDisable()
+    {
+        StopAllCoroutines();
+        if (Shakes > 0)
+        {
+            Shakes = 0;
+            transform.localPosition = RestPosition;
+        }
+    }
+
     IEnumerator Shake(float Amount, float Duration)
     {
         // Shakes can overlap; the rest position is taken by the first and restored by the last.

@@ -6,7 +6,8 @@ using UnityEngine;
 /// </summary>
 public class DeathMovement : MonoBehaviour
 {
-    public float time = 3;
+    // Animation deaths set 3; the others keep the 5 s their wrecks are given elsewhere.
+    public float time = 5;
     public Rigidbody body;
     public Transform Particle;
 

@@ -870,7 +870,7 @@ public class NPCBehaviour : MonoBehaviour
                                 Vector3 RetreatPos = new Vector3(Self.localPosition.x,
                                 Self.localPosition.y, Self.localPosition.z + NPC_BehaviourType.RetreatPointOffset);
                                 NPC_BehaviourType.RetreatPoint =
-                                Instantiate(NPCManager.Instance.offsetPoint, Self).transform;
+                                Instantiate(NPCManager.Instance.offsetPoint, Self.parent).transform;
                                 NPC_BehaviourType.RetreatPoint.localPosition = RetreatPos;
                             }
                             // Mounted units retreat after every shot. RetreatForwardCavalry
@@ -1150,7 +1150,7 @@ public class NPCBehaviour : MonoBehaviour
             Vector3 RetreatPos = new Vector3(Self.localPosition.x,
             Self.localPosition.y, Self.localPosition.z + NPC_BehaviourType.RetreatPointOffset);
             NPC_BehaviourType.RetreatPoint = Instantiate(NPCManager.Instance.offsetPoint,
-            Self).transform;
+            Self.parent).transform;
             NPC_BehaviourType.RetreatPoint.localPosition = RetreatPos;
             // Unparented right after placement so the point stays fixed in the world while the
             // unit moves toward it.
@@ -1248,7 +1248,7 @@ public class NPCBehaviour : MonoBehaviour
             // first flag false, unlike the forward retreats.
             Vector3 RetreatPos = new Vector3(Self.localPosition.x + 10,
             Self.localPosition.y, Self.localPosition.z - NPC_BehaviourType.RetreatPointOffset);
-            NPC_BehaviourType.RetreatPoint = Instantiate(NPCManager.Instance.offsetPoint, Self).transform;
+            NPC_BehaviourType.RetreatPoint = Instantiate(NPCManager.Instance.offsetPoint, Self.parent).transform;
             NPC_BehaviourType.RetreatPoint.localPosition = RetreatPos;
             NPC_BehaviourType.RetreatPoint.parent = null;
             NPC_Anim.UpdateAnimator(NPC_Anim.ChaseState);

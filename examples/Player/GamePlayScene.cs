@@ -17,7 +17,7 @@ public static partial class GameScenes
         Obj("Directional Light", null).AddComponent<Light>();
         GameObject ground = Obj("Ground", null, new Vector3(0, -0.5f, 0));
         ground.layer = GroundLayer;
-        ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+        ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
 
         NPCManager manager = Obj("NPCManager", null).AddComponent<NPCManager>();
         NPCSpawner spawner = Obj("NPCSpawner", null).AddComponent<NPCSpawner>();
@@ -162,7 +162,9 @@ public static partial class GameScenes
         // Spawner and levels.
         spawner.Placing = Placing;
         spawner.TeamAObjects = Obj("TeamAUnits", null).transform;
+        // Team B's units face -z; their parent turns with them, so a retreat point set ahead in it lies ahead of them.
         spawner.TeamBObjects = levels.TeamBObjects = Obj("TeamBUnits", null).transform;
+        spawner.TeamBObjects.rotation = Quaternion.Euler(0, 180, 0);
         spawner.sandboxNumberTeamA = 10;
         spawner.sandboxNumberTeamB = 10;
         spawner.MeleeCapAmount = 2;

@@ -68,6 +68,7 @@ public static partial class GameScenes
         plane.GetComponent<NPCBehaviourType>().Tier = AirForceTier.PatrolingAttack;
         plane.GetComponent<NPCBehaviourType>().DeadReplacement = Wreck("PlaneWreck");
         plane.GetComponent<NPCBehaviourType>().ApplyTorqueOnDead = true;
+        plane.GetComponent<NPCBehaviour>().AttackerAngle = -1;
         Engine(plane);
 
         GameObject dragon = Unit("Dragon", NPCTypes.AirWithStaticFire, NPCEra.None, NPCWeapons.SEQUENCIAL, DeadType.ByReplacingObject);
@@ -75,6 +76,7 @@ public static partial class GameScenes
         dragon.GetComponent<NPCBehaviourType>().Tier = AirForceTier.StayInAir;
         dragon.GetComponent<NPCBehaviourType>().DeadReplacement = Wreck("DragonBody");
         dragon.GetComponent<NPCBehaviourType>().DragonHitEffectParticle = fire;
+        dragon.GetComponent<NPCBehaviour>().AttackerAngle = -1;
         Engine(dragon);
 
         Unit("Kamikaze", NPCTypes.Ranged, NPCEra.Kamikaze, NPCWeapons.PROJECTILE, DeadType.ByAnimation).GetComponent<NPCWeapon>().Projectile = bomb;
@@ -83,7 +85,6 @@ public static partial class GameScenes
         thrower.GetComponent<NPCBehaviourType>().Flame = Obj("Flame", thrower.transform, false).AddComponent<ParticleSystem>();
         thrower.GetComponent<NPCBehaviourType>().Smoke = Obj("Smoke", thrower.transform, false).AddComponent<ParticleSystem>();
         thrower.GetComponent<NPCBehaviourType>().Flame.loop = thrower.GetComponent<NPCBehaviourType>().Smoke.loop = true;
-        thrower.GetComponentInChildren<NPCMeleeWeaponAttack>().transform.localPosition = new Vector3(0, 0, 2f);
 
         Unit("Giant", NPCTypes.Melee, NPCEra.Giant, NPCWeapons.MELEE, DeadType.ByReplacingObject).GetComponent<NPCBehaviourType>().DeadReplacement = Wreck("GiantBody");
         Unit("Titan", NPCTypes.Melee, NPCEra.Giant, NPCWeapons.MELEE, DeadType.ByAnimation);
@@ -107,13 +108,11 @@ public static partial class GameScenes
         kind.EffectPoint = Obj("EffectPoint", unit.transform, new Vector3(0, 1, 0));
         kind.Particle = Effect(name + "DeathEffect", 1f);
         kind.retreatCoolDown = 2;
-        kind.rotatespeed = 90;
-        kind.AttackRotateSpeed = 180;
+        kind.rotatespeed = 100;
+        kind.AttackRotateSpeed = 100;
         unit.GetComponent<NPCWeapon>().Weapon = weapon;
-        unit.GetComponent<NPCMovement>().RotateSpeed = 10;
         behaviour.Clip = Sound(name + "Attack", 0.5f);
         behaviour.SearchDelay = 1;
-        behaviour.lookAtSpeed = 10;
         behaviour.StrafeRange = weapon == NPCWeapons.MELEE ? 50 : 1000;
         behaviour.Levels = new[] { Obj("0", unit.transform), Obj("1", unit.transform) };
         foreach (GameObject level in behaviour.Levels)
@@ -125,10 +124,10 @@ public static partial class GameScenes
 
         if (weapon == NPCWeapons.MELEE)
         {
-            GameObject hitbox = Obj("Weapon", unit.transform, new Vector3(0, 0, 1.2f));
+            GameObject hitbox = Obj("Weapon", unit.transform, new Vector3(0, 0, 1.5f));
             SphereCollider reach = hitbox.AddComponent<SphereCollider>();
             reach.isTrigger = true;
-            reach.radius = 1f;
+            reach.radius = 1.5f;
             hitbox.AddComponent<NPCMeleeWeaponAttack>().ImpactParticles = blood;
         }
         else
