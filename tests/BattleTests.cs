@@ -114,6 +114,28 @@ public class BattleTests
     }
 
     [Theory]
+    [InlineData(1)]
+    [InlineData(-1)]
+    public void CavalryRetreatsAheadOfItselfAfterItsChargeAndComesBack(int ahead)
+    {
+        Battlefield(true);
+        Select("Knight");
+        Click(1, -8 * ahead);
+        Select("Swordsman");
+        Click(1, 8 * ahead);
+        NPCBehaviour knight = Stage.Find<NPCBehaviour>("Knight");
+        knight.transform.position = new Vector3(1, 1, -14 * ahead);
+        Stage.Find<NPCBehaviour>("Swordsman").transform.position = new Vector3(1, 1, -8 * ahead);
+        Assert.True(Host.PressButton("StartBattle"));
+        RunUntil(() => knight.GetStateMachine().CurrentState == NPCStates.Retreat, 5);
+        Transform point = knight.GetBehaviouType().RetreatPoint;
+        Assert.InRange((point.position.z - knight.transform.position.z) * ahead, 19f, 21f);
+        RunUntil(() => knight.GetStateMachine().CurrentState == NPCStates.Chase, 5);
+        Assert.True(point == null);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Theory]
     [InlineData(true, "BattleCompleted", "Complete", "1 3 0 3 0 3", 2)]
     [InlineData(false, "BattleLoose", "Fail", "1 0 1 3 1 0", 1)]
     public void StoryLevelEndsOnTheWinOrLoseScreenAfterTheActionCamera(bool won, string screen, string prefix, string labels, int level)
