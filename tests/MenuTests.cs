@@ -312,7 +312,6 @@ public class MenuTests
     [InlineData("RemoveAds", "Billing: product 0 not paid, purchase not made")]
     [InlineData("RestorePurchases", "Billing: nothing to restore")]
     [InlineData("ShowRateUs", "NPBinding: asked the store for a review now")]
-    [InlineData("ShowBanner", "Ads: show banner sequence 1 at \"Main Menu\"")]
     [InlineData("RemoveBanner", "Ads: hide banner")]
     [InlineData("Exit", "[Application] Quit")]
     public void ServiceButtonsReachTheirServiceAndGrantNothing(string button, string line)

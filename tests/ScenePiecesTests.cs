@@ -108,17 +108,15 @@ public class ScenePiecesTests
     }
 
     [Fact]
-    public void AdPluginPiecesReachTheAndroidActivity()
+    public void BannerStartsTheAdPluginPiecesWhichReachTheAndroidActivity()
     {
         Stage.Fresh();
-        Assert.False(AdvertisementIdentifierWrapper.init("Admanager"));
+        Stage.Open("MainMenu");
+        Assert.True(Host.PressButton("ShowBanner"));
         Assert.Contains("[Android] com.consoliadsplugin.helper.AdvertisingIDUnityWrapper.getInstance()", Host.Log);
-        Assert.Contains(Host.Log, line => line.StartsWith("[Android] com.consoliadsplugin.helper.AdvertisingIDUnityWrapper.getInstance.generateAdvertisingId(") && line.EndsWith(", Admanager)"));
-
-        System.Type bridge = typeof(AdvertisementIdentifierWrapper).Assembly.GetType("AudienceNetwork.Utility.AdUtilityBridge");
-        object instance = bridge.GetField("Instance").GetValue(null);
-        Assert.Equal("AdUtilityBridgeAndroid", instance.GetType().Name);
-        Assert.Equal(0.0, bridge.GetMethod("deviceWidth").Invoke(instance, null));
+        Assert.Contains(Host.Log, line => line.StartsWith("[Android] com.consoliadsplugin.helper.AdvertisingIDUnityWrapper.getInstance.generateAdvertisingId(") && line.EndsWith(", GSF_AdsManager)"));
+        Assert.Contains(Host.Log, line => line.EndsWith("getResources.getConfiguration.screenWidthDp"));
         Assert.Contains(Host.Log, line => line.EndsWith("getResources.getDisplayMetrics.widthPixels"));
+        Assert.Contains("Ads: show banner sequence 1 at \"Main Menu\", 0 wide of 0 pixels", Host.Log);
     }
 }

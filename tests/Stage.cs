@@ -17,6 +17,7 @@ public static class Stage
         GameScenes.Placing = placing;
         GameScenes.Register();
         typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(GSF_AdsManager).GetField("Initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         SaveData.Instance = new SaveData();
         GSF_SplashScreen.Num = "2";
         GSF_SplashScreen.IsDayShow = GSF_SplashScreen.IsUpdateShow = false;

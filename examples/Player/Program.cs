@@ -20,7 +20,7 @@ public static class Program
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
             try { Commands.Run(line); }
-            catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException) { Console.WriteLine("? " + ex.Message); }
+            catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException) { Console.WriteLine("? " + ex.Message); }
         }
     }
 }

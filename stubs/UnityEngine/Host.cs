@@ -151,7 +151,6 @@ namespace UnityEngine
         public static float fixedTime { get { return fixedTimeValue; } internal set { fixedTimeValue = value; } }
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; internal set; }
         internal static void Reset()
@@ -163,7 +162,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Return = 13, Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
@@ -178,12 +177,8 @@ namespace UnityEngine
         public static Vector3 mousePosition;
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return held.Count > 0; } }
 
         /// Host side: a key (or mouse button, KeyCode.Mouse0) goes down or up before the next frame.
         public static void SetKey(KeyCode key, bool pressed)
@@ -195,13 +190,12 @@ namespace UnityEngine
         internal static void Reset() { held.Clear(); EndFrame(); mousePosition = Vector3.zero; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXEditor = 0, Android = 11 }
 
     public static class Application
     {
         internal static string dataPathValue;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate = -1;
         public static string persistentDataPath
         {
@@ -228,7 +222,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Host.Write("[Warning] " + message); }
         public static void LogError(object message) { Host.Write("[Error] " + message); }
         public static void LogException(Exception exception)
         {
@@ -236,8 +229,6 @@ namespace UnityEngine
             Host.Write("[Exception] " + exception);
         }
         public static void Break() { Host.Write("[Break]"); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class PlayerPrefs
@@ -274,26 +265,10 @@ namespace UnityEngine
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
         }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            JsonElement e;
-            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && !e.TryGetInt32(out _) ? e.GetSingle() : defaultValue;
-        }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "")
-        {
-            JsonElement e;
-            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
     }
@@ -301,7 +276,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             Object asset = Host.Asset(path);
@@ -331,7 +305,6 @@ namespace UnityEngine
             return JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions(options) { WriteIndented = prettyPrint });
         }
         public static T FromJson<T>(string json) { return (T)JsonSerializer.Deserialize(json, typeof(T), options); }
-        public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, options); }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             object read = JsonSerializer.Deserialize(json, objectToOverwrite.GetType(), options);
@@ -346,7 +319,6 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         protected readonly string javaName;
-        public AndroidJavaObject(string className, params object[] args) { javaName = className; }
         internal AndroidJavaObject(string name, bool quiet) { javaName = name; }
 
         T Answer<T>(string member, object[] args)
@@ -375,13 +347,11 @@ namespace UnityEngine
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
     public class PropertyAttribute : Attribute { }
     public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     public sealed class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     public sealed class SerializeField : Attribute { }
     public sealed class HideInInspector : Attribute { }
@@ -392,10 +362,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
@@ -455,6 +422,5 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     public sealed class Rigidbody : Component
     {
@@ -15,22 +15,15 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
         internal bool hasMove;
         internal Vector3 moveTarget;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public void MovePosition(Vector3 position) { hasMove = true; moveTarget = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
             velocity += Change(force, mode);
         }
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic) return;
@@ -51,7 +44,6 @@ namespace UnityEngine
     public sealed class ConstantForce : Behaviour
     {
         public Vector3 force;
-        public Vector3 torque;
     }
 
     public class Collider : Component
@@ -71,7 +63,6 @@ namespace UnityEngine
             Vector3 ax = r * new Vector3(s.x, 0, 0), ay = r * new Vector3(0, s.y, 0), az = r * new Vector3(0, 0, s.z);
             return new Vector3(Mathf.Abs(ax.x) + Mathf.Abs(ay.x) + Mathf.Abs(az.x), Mathf.Abs(ax.y) + Mathf.Abs(ay.y) + Mathf.Abs(az.y), Mathf.Abs(ax.z) + Mathf.Abs(ay.z) + Mathf.Abs(az.z));
         }
-        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
     }
 
     public sealed class BoxCollider : Collider
@@ -107,22 +98,15 @@ namespace UnityEngine
         }
     }
 
-    public sealed class MeshCollider : Collider { }
-    public sealed class WheelCollider : Collider { public float radius = 0.5f; public float motorTorque; public float brakeTorque; }
+    public sealed class WheelCollider : Collider { }
 
     public struct Bounds
     {
         public Vector3 center;
         public Vector3 extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-        public Vector3 size { get { return extents * 2; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
         public bool Intersects(Bounds o)
         {
             Vector3 a = min, b = max, c = o.min, d = o.max;
@@ -145,7 +129,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
         public Transform transform
         {
             get
@@ -169,8 +152,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public ContactPoint[] contacts { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
     }
@@ -178,25 +159,13 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public static int NameToLayer(string layerName) { return Array.IndexOf(builtIn, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < builtIn.Length ? builtIn[layer] : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
         static readonly HashSet<long> touching = new HashSet<long>();
 
         static List<Collider> Colliders()
@@ -211,12 +180,6 @@ namespace UnityEngine
             return list;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);
@@ -263,7 +226,6 @@ namespace UnityEngine
             return true;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
         {
             List<Collider> hits = new List<Collider>();

@@ -1,6 +1,5 @@
 // Engine stand-in: rendering, audio, particles, animation and the camera only hold their state;
 // nothing is drawn or heard. The camera maps screen points to rays for a camera looking down.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -58,11 +57,9 @@ namespace UnityEngine
             }
             set { sharedMaterialValue = value; instanced = true; }
         }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public sealed class MeshFilter : Component { }
 
     public sealed class ParticleSystem : Component
     {
@@ -74,8 +71,6 @@ namespace UnityEngine
         public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
         public bool isStopped { get { return !isPlaying; } }
         public void Play() { playing = true; startedAt = Time.time; }
-        public void Stop() { playing = false; }
-        public void Clear() { }
         void OnEnable() { if (playOnAwake) Play(); }
     }
 
@@ -87,18 +82,9 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        public float speed = 1f;
         string current = "";
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void Play(string stateName) { current = stateName; }
-        public void Play(string stateName, int layer) { current = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { current = stateName; }
-        public void CrossFade(string stateName, float normalizedTransitionDuration) { current = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = current }; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
     }
 
     public sealed class AudioClip : Object
@@ -115,16 +101,13 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool playOnAwake = true;
-        public float volume = 1f;
         public float pitch = 1f;
         public float spatialBlend;
-        public bool mute;
         float playingUntil = -1f;
         float oneShotUntil = -1f;
         public bool isPlaying { get { return Time.time < playingUntil || Time.time < oneShotUntil; } }
         public void Play() { playingUntil = clip == null ? -1f : loop ? float.MaxValue : Time.time + clip.length; }
         public void Stop() { playingUntil = -1f; oneShotUntil = -1f; }
-        public void Pause() { Stop(); }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
@@ -136,16 +119,13 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static bool pause;
-        public static float volume = 1f;
     }
 
     public sealed class Light : Behaviour { }
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 10f;
-        public float fieldOfView = 60f;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
@@ -194,6 +174,4 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public sealed class Canvas : Behaviour { }
 }

@@ -12,19 +12,11 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Runtime.FindMethod(GetType(), methodName);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine c in coroutines.ToArray()) if (c.Root == routine) Runtime.Stop(c);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Runtime.Stop(routine); }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) Runtime.Stop(c); }
-        public void Invoke(string methodName, float time) { StartCoroutine(Runtime.InvokeLater(this, methodName, time)); }
-        public void CancelInvoke() { StopAllCoroutines(); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -34,8 +26,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -391,12 +381,6 @@ namespace UnityEngine
                 if (co.done || co.steppedFrame == frame) continue;
                 if (Ready(co)) Step(co);
             }
-        }
-
-        internal static IEnumerator InvokeLater(MonoBehaviour mb, string name, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Call(mb, name);
         }
     }
 

@@ -10,8 +10,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
-        public int GetListenerCount() { return listeners.Count; }
-        public void RemoveAllListeners() { listeners.Clear(); }
         internal UnityEventBase CopyWith(Func<Delegate, Delegate> remap)
         {
             UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType());
@@ -24,7 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke()
         {
             foreach (Delegate d in listeners.ToArray())
@@ -38,8 +35,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in listeners.ToArray())
@@ -57,18 +52,16 @@ namespace UnityEngine.UI
 
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
     }
 
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Filled }
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
