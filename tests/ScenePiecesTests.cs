@@ -86,6 +86,22 @@ public class ScenePiecesTests
     }
 
     [Fact]
+    public void BattlePanelsSwapWhenTheBattleStarts()
+    {
+        Stage.Fresh();
+        GameManager.Instance.Sandbox = true;
+        Stage.Open("GamePlay");
+        CanvasGroup placement = Stage.Find<CanvasGroup>("PlacementPanel"), battle = Stage.Find<CanvasGroup>("BattlePanel");
+        Assert.Equal(new object[] { 1f, true, 0f, false }, new object[] { placement.alpha, placement.interactable, battle.alpha, battle.interactable });
+        Commands.Run("press Swordsman");
+        Commands.Run("click -1 -6");
+        Commands.Run("click -1 6");
+        Assert.True(Host.PressButton("StartBattle"));
+        Assert.Equal(new object[] { 0f, false, 1f, true }, new object[] { placement.alpha, placement.interactable, battle.alpha, battle.interactable });
+        Assert.False(Host.PressButton("StartBattle"));
+    }
+
+    [Fact]
     public void AirPlaneSoundPlaysOnceAtATimeAndEnds()
     {
         Stage.Fresh();
