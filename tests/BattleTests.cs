@@ -17,16 +17,13 @@ public class BattleTests
 
     static void Click(float x, float z)
     {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
-        Input.SetKey(KeyCode.Mouse0, true);
-        Host.Step();
-        Input.SetKey(KeyCode.Mouse0, false);
-        Host.Step();
+        Commands.Mouse(x, z, true);
+        Commands.Mouse(x, z, false);
     }
 
     static void Select(string unit)
     {
-        Assert.True(Host.PressButton(Host.Objects().First(go => go.GetComponent<UnityEngine.UI.Image>() != null && go.GetComponent<UnityEngine.UI.Image>().sprite != null && go.GetComponent<UnityEngine.UI.Image>().sprite.name == unit)));
+        Assert.True(Commands.PressPicture(unit));
     }
 
     // A unit set up as the spawner sets up a placed one.

@@ -23,16 +23,11 @@ public class BattlefieldTests
 
     static void Select(string unit)
     {
-        Assert.True(Host.PressButton(UnitButton(unit)));
+        Assert.True(Commands.PressPicture(unit));
         Host.Step();
     }
 
-    static void Mouse(float x, float z, bool? down)
-    {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
-        if (down.HasValue) Input.SetKey(KeyCode.Mouse0, down.Value);
-        Host.Step();
-    }
+    static void Mouse(float x, float z, bool? down) { Commands.Mouse(x, z, down); }
 
     static void Click(float x, float z) { Drag(x, z); }
 

@@ -77,7 +77,7 @@ public static class Commands
     }
 
     /// A unit button is named by the picture it shows.
-    static bool PressPicture(string picture)
+    public static bool PressPicture(string picture)
     {
         foreach (GameObject go in Host.Objects())
         {
@@ -88,7 +88,7 @@ public static class Commands
     }
 
     /// Moves the mouse over the field point (x, 0, z) as the main camera sees it and runs a frame.
-    static void Mouse(float x, float z, bool? down)
+    public static void Mouse(float x, float z, bool? down)
     {
         Camera cam = Camera.main;
         if (cam != null) Input.mousePosition = cam.WorldToScreenPoint(new Vector3(x, 0, z));
