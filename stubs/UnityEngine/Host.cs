@@ -334,6 +334,7 @@ namespace UnityEngine
         public T Get<T>(string fieldName) { return Answer<T>(fieldName, null); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, null); }
         public void Dispose() { }
+        public override string ToString() { return javaName; }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
