@@ -15,9 +15,7 @@ public static partial class GameScenes
     static void GamePlay()
     {
         Obj("Directional Light", null).AddComponent<Light>();
-        GameObject ground = Obj("Ground", null, new Vector3(0, -0.5f, 0));
-        ground.layer = GroundLayer;
-        ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
+        Ground();
 
         NPCManager manager = Obj("NPCManager", null).AddComponent<NPCManager>();
         NPCSpawner spawner = Obj("NPCSpawner", null).AddComponent<NPCSpawner>();
@@ -179,6 +177,13 @@ public static partial class GameScenes
             Level(Enemy(0, 0, -2, 10), Enemy(0, 0, 2, 10), Enemy(1, 0, 0, 14)),
             Level(Enemy(0, 1, -2, 10), Enemy(0, 1, 2, 10), Enemy(2, 0, 0, 8), Enemy(1, 0, -2, 14), Enemy(1, 1, 2, 14))
         };
+    }
+
+    static void Ground()
+    {
+        GameObject ground = Obj("Ground", null, new Vector3(0, -0.5f, 0));
+        ground.layer = GroundLayer;
+        ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
     }
 
     static GameObject Grid(string name, string tag, int layer, float z)

@@ -212,9 +212,7 @@ public static partial class GameScenes
             b[i].TargetAI_B = a[i];
             b[i].TargetAI_T = a[i].transform;
         }
-        GameObject ground = Obj("Ground", null, new Vector3(0, -0.5f, 0));
-        ground.layer = GroundLayer;
-        ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+        Ground();
         NPCManager manager = Obj("NPCManager", null).AddComponent<NPCManager>();
         manager.forMainMenu = true;
         manager.offsetPoint = offsetPoint;

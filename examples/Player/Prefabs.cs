@@ -66,18 +66,14 @@ public static partial class GameScenes
         GameObject plane = Unit("Plane", NPCTypes.AirWithContinueFire, NPCEra.None, NPCWeapons.PROJECTILE, DeadType.ByReplacingObject);
         plane.GetComponent<NPCWeapon>().Projectile = bullet;
         plane.GetComponent<NPCBehaviourType>().Tier = AirForceTier.PatrolingAttack;
-        plane.GetComponent<NPCBehaviourType>().DeadReplacement = Wreck("PlaneWreck");
         plane.GetComponent<NPCBehaviourType>().ApplyTorqueOnDead = true;
-        plane.GetComponent<NPCBehaviour>().AttackerAngle = -1;
-        Engine(plane);
+        Aircraft(plane, "PlaneWreck");
 
         GameObject dragon = Unit("Dragon", NPCTypes.AirWithStaticFire, NPCEra.None, NPCWeapons.SEQUENCIAL, DeadType.ByReplacingObject);
         dragon.GetComponent<NPCWeapon>().Projectile = fireball;
         dragon.GetComponent<NPCBehaviourType>().Tier = AirForceTier.StayInAir;
-        dragon.GetComponent<NPCBehaviourType>().DeadReplacement = Wreck("DragonBody");
         dragon.GetComponent<NPCBehaviourType>().DragonHitEffectParticle = fire;
-        dragon.GetComponent<NPCBehaviour>().AttackerAngle = -1;
-        Engine(dragon);
+        Aircraft(dragon, "DragonBody");
 
         Unit("Kamikaze", NPCTypes.Ranged, NPCEra.Kamikaze, NPCWeapons.PROJECTILE, DeadType.ByAnimation).GetComponent<NPCWeapon>().Projectile = bomb;
 
@@ -150,8 +146,11 @@ public static partial class GameScenes
         return unit;
     }
 
-    static void Engine(GameObject aircraft)
+    /// What both aircraft share: a falling wreck, fire from any angle and an engine sound.
+    static void Aircraft(GameObject aircraft, string wreck)
     {
+        aircraft.GetComponent<NPCBehaviourType>().DeadReplacement = Wreck(wreck);
+        aircraft.GetComponent<NPCBehaviour>().AttackerAngle = -1;
         GameObject engine = Obj("EngineSound", aircraft.transform);
         AirPlaneMoveSound sound = engine.AddComponent<AirPlaneMoveSound>();
         sound.Source = Speaker(engine, null, false);
