@@ -45,6 +45,7 @@ public class GSF_MainMenu : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
+        AudioListener.pause = false; // Unpause the game sound if its paused.
         // A missing "Music" key reads as 0, so a fresh install starts with sound on.
         if (PlayerPrefs.GetInt("Music",0) == 0)
         {
@@ -62,7 +63,6 @@ public class GSF_MainMenu : MonoBehaviour {
 
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Main Menu");
         Time.timeScale = 1;
-        AudioListener.pause = false; // Unpause the game sound if its paused.
 
         if (!GameManager.Instance.Initialized)
         {

@@ -110,6 +110,7 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("Music"));
         NewRun();
         Assert.Equal("MusicOff", MusicSprite);
+        Assert.True(AudioListener.pause);
         Press("Music");
         Assert.Equal("MusicOn", MusicSprite);
         Assert.False(AudioListener.pause);

@@ -106,11 +106,12 @@ public static class Commands
         return false;
     }
 
-    /// Every active text and panel, then the units on the field.
+    /// Every active text and panel, the sound's state, then the units on the field.
     public static string Screen()
     {
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         sb.AppendLine("scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", time " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture));
+        sb.AppendLine(AudioListener.pause ? "  sound paused" : "  sound on");
         foreach (GameObject go in Host.Objects())
         {
             if (!go.activeInHierarchy || Hidden(go.transform.parent)) continue;
