@@ -331,6 +331,7 @@ public class NPCSpawner : MonoBehaviour
 					// selected one. That way the same amount comes back as was charged for it.
 					CharacterMeta meta = GameMeta.GetCharacterMeta(behaviour.CharacterId, behaviour.UpgradeId);
 					UpdateGUI(TeamA_Price, TeamA_Members, meta, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+					if (meta.CharacterName == "Kamikaze") MeleePlacedA--;
 					behaviour.RemoveNPC();
 					cellInfo.SetBoolOccupied(false);
 					cellInfo.SetObjectOccupied(null);
@@ -345,6 +346,7 @@ public class NPCSpawner : MonoBehaviour
 					NPCBehaviour behaviour = cellInfo.GetObjectOccupied().GetComponent<NPCBehaviour>();
 					CharacterMeta meta = GameMeta.GetCharacterMeta(behaviour.CharacterId, behaviour.UpgradeId);
 					UpdateGUI(TeamB_Price, TeamB_Members, meta, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+					if (meta.CharacterName == "Kamikaze") MeleePlacedB--;
 					behaviour.RemoveNPC();
 					cellInfo.SetBoolOccupied(false);
 					cellInfo.SetObjectOccupied(null);
@@ -363,6 +365,7 @@ public class NPCSpawner : MonoBehaviour
 					NPCBehaviour behaviour = cellInfo.GetObjectOccupied().GetComponent<NPCBehaviour>();
 					CharacterMeta meta = GameMeta.GetCharacterMeta(behaviour.CharacterId, behaviour.UpgradeId);
 					UpdateGUI(TeamA_Price, TeamA_Members, meta, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
+					if (meta.CharacterName == "Kamikaze") MeleePlacedA--;
 					behaviour.RemoveNPC();
 					cellInfo.SetBoolOccupied(false);
 					cellInfo.SetObjectOccupied(null);
@@ -401,6 +404,7 @@ public class NPCSpawner : MonoBehaviour
 				if (Obj.GetComponent<NPCBehaviourType>().Type == NPCTypes.AirWithContinueFire || Obj.GetComponent<NPCBehaviourType>().Type == NPCTypes.AirWithStaticFire)
 				{
 					Obj.transform.position = new Vector3(Obj.transform.position.x, Obj.transform.position.y + 8, Obj.transform.position.z);
+					Obj.GetComponent<Rigidbody>().useGravity = false;
 				}
 				countA++;
 				if (GameManager.Instance.Sandbox)
@@ -437,6 +441,7 @@ public class NPCSpawner : MonoBehaviour
 				if (Obj.GetComponent<NPCBehaviourType>().Type == NPCTypes.AirWithContinueFire || Obj.GetComponent<NPCBehaviourType>().Type == NPCTypes.AirWithStaticFire)
 				{
 					Obj.transform.position = new Vector3(Obj.transform.position.x, Obj.transform.position.y + 8, Obj.transform.position.z);
+					Obj.GetComponent<Rigidbody>().useGravity = false;
 				}
 				countB++;
 				UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
@@ -453,22 +458,23 @@ public class NPCSpawner : MonoBehaviour
 
 	/// <summary>
 	/// This is removal on a plane. The hit collider's layer tells which team the unit belongs to,
-	/// and the refund uses the currently selected meta.
+	/// and the refund uses the removed unit's own meta, as OnCellRemoval does.
 	/// </summary>
 	void OnPlaneRemoval(RaycastHit hit)
 	{
+		NPCBehaviour behaviour = hit.transform.gameObject.GetComponent<NPCBehaviour>();
 		if (GameManager.Instance.Sandbox)
 		{
 			if (hit.collider.gameObject.layer == 10)
 			{
 				countA--;
-				UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+				UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(behaviour.CharacterId, behaviour.UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
 				hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
 			}
 			else if (hit.collider.gameObject.layer == 11)
 			{
 				countB--;
-				UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+				UpdateGUI(TeamB_Price, TeamB_Members, GameMeta.GetCharacterMeta(behaviour.CharacterId, behaviour.UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
 				hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
 			}
 		}
@@ -477,7 +483,7 @@ public class NPCSpawner : MonoBehaviour
 			if (hit.collider.gameObject.layer == 10)
 			{
 				countA--;
-				UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
+				UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(behaviour.CharacterId, behaviour.UpgradeId), UpdateGUIType.Increment, GameManager.Instance.Sandbox);
 				hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
 			}
 		}

@@ -245,6 +245,31 @@ public class BattlefieldTests
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void RemovingAKamikazeLetsAnotherBePlacedUnderTheCap()
+    {
+        Open(true);
+        Select("Kamikaze");
+        Drag(-5, -16, -3, -16);
+        Click(-5, -16);
+        Click(-1, -16);
+        Assert.Equal(2, Units("TeamAUnits").Count);
+        Assert.Equal("2/10", Stage.Text("TeamAMembers"));
+    }
+
+    [Fact]
+    public void PlaneRemovalRefundsTheRemovedUnitNotTheSelectedOne()
+    {
+        Open(false, OnePlane);
+        Select("Swordsman");
+        Click(-1, -12);
+        Assert.Equal("250", Stage.Text("TeamAPrice"));
+        Select("Tank");
+        Click(-1, -12);
+        Assert.Empty(Units("TeamAUnits"));
+        Assert.Equal("300", Stage.Text("TeamAPrice"));
+    }
+
     [Theory]
     [InlineData(PerCell, true, "0")]
     [InlineData(PerCell, false, "300")]
