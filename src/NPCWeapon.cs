@@ -56,7 +56,7 @@ public class NPCWeapon : MonoBehaviour
                 StartCoroutine(Swing());
                 break;
             case NPCWeapons.PROJECTILE:
-                FireProjectile();
+                FireProjectile(AI.TargetAI_T);
                 break;
             case NPCWeapons.SEQUENCIAL:
                 StartCoroutine(FireSequence());
@@ -79,20 +79,22 @@ public class NPCWeapon : MonoBehaviour
 
     IEnumerator FireSequence()
     {
+        // The whole burst goes at the target it began on, though the unit may drop it meanwhile;
+        // a shot is skipped only once that target is destroyed or dead.
+        Transform Target = AI.TargetAI_T;
+        NPCBehaviour TargetAI = AI.TargetAI_B;
         for (int i = 0; i < SequenceCount; i++)
         {
-            // The target can be dropped between two shots of the burst.
-            if (AI.TargetAI_T != null)
+            if (Target != null && TargetAI != null && TargetAI.Health > 0)
             {
-                FireProjectile();
+                FireProjectile(Target);
             }
             yield return new WaitForSeconds(SequenceDelay);
         }
     }
 
-    void FireProjectile()
+    void FireProjectile(Transform Target)
     {
-        Transform Target = AI.TargetAI_T;
         Transform Shot = PoolManager.Pools["Projectiles"].Spawn(Projectile, FirePoint.position, Quaternion.LookRotation(Target.position - FirePoint.position));
 
         NPCProjectileBullet Bullet = Shot.GetComponent<NPCProjectileBullet>();

@@ -232,6 +232,35 @@ public class BattleTests
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void AHealerHealsAUnitWoundedInBattleAtEachFiring()
+    {
+        Battlefield(true);
+        Unit(3, NPCTeams.TeamA, 0, -10);
+        NPCBehaviour wounded = Unit(1, NPCTeams.TeamA, 2, -10);
+        Unit(3, NPCTeams.TeamB, 0, 6); // in both units' range, so the healer fires and the archer stays
+        StartWithBystanders();
+        Host.Step();
+        for (int firing = 0; firing < 2; firing++)
+        {
+            wounded.ReceiveDamage(wounded.Health - 10);
+            RunUntil(() => wounded.Health > 10, 3);
+        }
+    }
+
+    [Fact]
+    public void ASequencialAttackSpawnsItsWholeBurstAtItsTarget()
+    {
+        Battlefield(true);
+        NPCBehaviour dragon = Unit(6, NPCTeams.TeamA, 0, -10);
+        Unit(9, NPCTeams.TeamB, 0, 6);
+        Assert.True(Host.PressButton("StartBattle"));
+        Func<int> fireballs = () => Host.Objects().Count(go => go.name == "Fireball(Clone)" && go.activeInHierarchy);
+        RunUntil(() => fireballs() > 0, 10);
+        Host.Run(0.25f);
+        Assert.Equal(dragon.GetComponent<NPCWeapon>().SequenceCount, fireballs());
+    }
+
     [Theory]
     [InlineData(0, 3f)]
     [InlineData(1, 5f)]

@@ -46,6 +46,7 @@ public static partial class GameScenes
         Unit("Knight", NPCTypes.Cavalry, NPCEra.None, NPCWeapons.MELEE, DeadType.ByRagdoll);
         GameObject healer = Unit("Healer", NPCTypes.Ranged, NPCEra.None, NPCWeapons.HEALER, DeadType.ByAnimation);
         healer.AddComponent<NPCHealer>().obj = heal;
+        healer.GetComponent<NPCHealer>().TotalHealDealy = 0.1f; // its weapon heals once a firing
 
         GameObject tank = Unit("Tank", NPCTypes.Cars, NPCEra.None, NPCWeapons.PROJECTILE, DeadType.ByThrowingChild);
         tank.GetComponent<NPCWeapon>().Projectile = bomb;
