@@ -60,7 +60,7 @@ public class Admanager : MonoBehaviour
     void Update()
     {
         
-        if (Input.GetKey(KeyCode.W))
+        if (Input.GetKeyDown(KeyCode.W))
         {
 
               UnHei();

@@ -31,6 +31,7 @@ public class GSF_MainMenu : MonoBehaviour {
     public int LoadingSequenceID;                                //加载场景让明广告的ID  //开启后的ID
 
     private AsyncOperation async;
+    private IEnumerator showGuanbi;                                // The running Uuu, so a claim or close can stop it.
 
 
 
@@ -85,7 +86,7 @@ public class GSF_MainMenu : MonoBehaviour {
             }
             PlayerPrefs.SetInt("LastDay", LastDay);
         }
-        StartCoroutine(Uuu());
+        StartCoroutine(showGuanbi = Uuu());
 
     }
 
@@ -244,12 +245,12 @@ public class GSF_MainMenu : MonoBehaviour {
             PlayerPrefs.SetInt("fenshu", SaveData.Instance.Gems);
             BG.SetActive(false);
         }
-        StopCoroutine(Uuu());
+        StopCoroutine(showGuanbi);
     }
     public void Onclickguanbi()
     {
         BG.SetActive(false);
-        StopCoroutine(Uuu());
+        StopCoroutine(showGuanbi);
     }
     //开始游戏按钮
     public void SandboxMode()

@@ -1224,11 +1224,11 @@ public class NPCBehaviour : MonoBehaviour
         }
         if (NPC_BehaviourType.LandingPoint != null)
         {
-            // The differences are signed, so any target at lower X and lower Z also passes. Both
-            // axes must be within 0.2 on the positive side before the unit lands.
-            if (NPC_BehaviourType.LandingPoint.position.x - Self.position.x < 0.2f)
+            // Both axes must be within 0.2 of the landing point, on either side, before the unit
+            // lands.
+            if (Mathf.Abs(NPC_BehaviourType.LandingPoint.position.x - Self.position.x) < 0.2f)
             {
-                if (NPC_BehaviourType.LandingPoint.position.z - Self.position.z < 0.2f)
+                if (Mathf.Abs(NPC_BehaviourType.LandingPoint.position.z - Self.position.z) < 0.2f)
                 {
                     NPC_State.ChangeNPCState(NPCStates.FlyDown);
                 }

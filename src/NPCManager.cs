@@ -153,7 +153,7 @@ public class NPCManager : MonoBehaviour {
             }
 
 
-            if (!GameManager.Instance.Sandbox)
+            if (!GameManager.Instance.Sandbox && GridB != null)
             {
                 GridB.SetActive(false);
             }
@@ -280,17 +280,15 @@ public class NPCManager : MonoBehaviour {
                     NPCBehaviour Target_Init = Targets_POI[pois].AI;
                     if (temp < distance && GetAttackersCount(Target_Init) <= attackers && Target_Init != null)
                     {
-                        distance = temp;
-
-                        // A melee weapon stops scanning this pass when the nearest target is an air
-                        // unit, but distance has already been lowered, so farther ground units in
-                        // the pass are skipped.
+                        // A melee weapon passes over an air unit and keeps scanning, so a farther
+                        // ground unit can still be its target.
                         if ((Targets_POI[pois].AI.GetBehaviouType().Type == NPCTypes.AirWithContinueFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.MELEE)
                             || (Targets_POI[pois].AI.GetBehaviouType().Type == NPCTypes.AirWithStaticFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.MELEE))
                         {
-                            break;
+                            continue;
                         }
 
+                        distance = temp;
                         Target = Targets_POI[pois].AITransform;
                         Attacker_NPC.TargetAI_B = Target_Init;
                         Attacker_NPC.TargetAI_T = Targets_POI[pois].AITransform;

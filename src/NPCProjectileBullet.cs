@@ -184,9 +184,7 @@ public class NPCProjectileBullet : MonoBehaviour
         {
             if (targetCollider != null)
             {
-                // speed is a distance per frame here, not scaled by deltaTime, so straight shots
-                // move faster at higher frame rates.
-                transform.position = Vector3.MoveTowards(transform.position, targetObject.transform.position, speed);
+                transform.position = Vector3.MoveTowards(transform.position, targetObject.transform.position, speed * Time.deltaTime);
             }
             else
             {
@@ -198,7 +196,12 @@ public class NPCProjectileBullet : MonoBehaviour
     private void OnCollisionEnter(Collision Col)
     {
         // A hit on the target layer can deal damage twice: once from the explosion and again
-        // directly if the hit object is itself a unit.
+        // directly if the hit object is itself a unit. A projectile hits once: until it despawns
+        // after DestroyTime it touches nothing more.
+        if (Exploded)
+        {
+            return;
+        }
         if(Col.gameObject.layer == LayerIndex)
         {
             if(isExplosive)
@@ -214,7 +217,6 @@ public class NPCProjectileBullet : MonoBehaviour
                 }
 
                 ActivateExplosion();
-                Exploded = true;
             }
 
             if(Col.gameObject.GetComponent<NPCBehaviour>() != null)
@@ -222,6 +224,7 @@ public class NPCProjectileBullet : MonoBehaviour
                 Col.gameObject.GetComponent<NPCBehaviour>().ReceiveDamage(BulletDamage);
             }
 
+            Exploded = true;
             DespawnObject(DestroyTime);
         }
         else if(Col.gameObject.layer == 12)
@@ -241,13 +244,14 @@ public class NPCProjectileBullet : MonoBehaviour
                     }
 
                     ActivateExplosion();
-                    Exploded = true;
-
-                    DespawnObject(DestroyTime);
                 }
+
+                Exploded = true;
+                DespawnObject(DestroyTime);
             }
             else
             {
+                Exploded = true;
                 DespawnObject(DestroyTime);
             }
 
@@ -274,6 +278,7 @@ public class NPCProjectileBullet : MonoBehaviour
             // The explosion effect returns to the pool after one playback duration of the prefab's
             // particle system.
             PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(particle, ExplosionEffect.GetComponent<ParticleSystem>().duration);
+            particle = null;
         }
     }
 

@@ -164,6 +164,12 @@ public class NPCSpawner : MonoBehaviour
 					if (Placing == PlacingType.PerCell) OnCellRemoval(hit); else OnPlaneRemoval(hit);
 				}
             }
+            // A release over nothing in Mask ends both modes too.
+            else if (Input.GetMouseButtonUp(0))
+            {
+                placing = false;
+                removal = false;
+            }
         }
     }
 

@@ -180,14 +180,14 @@ public class BattleTests
     [Theory]
     [InlineData(0, false)]
     [InlineData(1, true)]
-    public void MeleeUnitsPassOverFlyingTargets(int attacker, bool takesPlane)
+    public void MeleeUnitsPassOverFlyingTargetsToFartherGroundUnits(int attacker, bool takesPlane)
     {
         Battlefield(true);
         NPCBehaviour a = Unit(attacker, NPCTeams.TeamA, 0, -10);
-        NPCBehaviour plane = Unit(5, NPCTeams.TeamB, 0, 0);
+        NPCBehaviour plane = Unit(5, NPCTeams.TeamB, 0, 0), ground = Unit(0, NPCTeams.TeamB, 0, 8);
         Transform target = Manager.FindNearestNPC(NPCTeams.TeamA, a.transform, a, false);
-        Assert.Equal(takesPlane ? plane.transform : null, target);
-        Assert.Equal(takesPlane ? plane : null, a.TargetAI_B);
+        Assert.Same(takesPlane ? plane : ground, a.TargetAI_B);
+        Assert.Same(a.TargetAI_B.transform, target);
     }
 
     [Fact]
@@ -335,11 +335,14 @@ public class BattleTests
         Assert.Empty(Host.Exceptions);
     }
 
-    [Fact]
-    public void ExplosionHurtsEnemiesInsideItsRadiusOnly()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(2)]
+    public void ExplosionHurtsEnemiesInsideItsRadiusOnlyOnce(float destroyTime)
     {
         Battlefield(true);
         NPCBehaviour kamikaze = Unit(7, NPCTeams.TeamA, 0, -2);
+        kamikaze.GetComponent<NPCWeapon>().Projectile.GetComponent<NPCProjectileBullet>().DestroyTime = destroyTime;
         NPCBehaviour hit = Unit(0, NPCTeams.TeamB, 0, 1), near = Unit(0, NPCTeams.TeamB, 2, 1), far = Unit(0, NPCTeams.TeamB, 5, 1);
         NPCBehaviour friend = Unit(0, NPCTeams.TeamA, -1, 1);
         Host.Step();
@@ -351,6 +354,40 @@ public class BattleTests
         Assert.Equal(250, far.Health);
         Assert.Equal(250, friend.Health);
         Assert.NotNull(Host.Find("Explosion(Clone)"));
+        Host.Run(destroyTime);
+        Assert.Null(Host.Find("Bomb(Clone)"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AnArrowThatMissesLandsAndGoesBackToThePool()
+    {
+        Battlefield(true);
+        NPCBehaviour archer = Unit(1, NPCTeams.TeamA, 0, -10), target = Unit(0, NPCTeams.TeamB, 0, 0);
+        Host.Step();
+        archer.TargetAI_T = target.transform;
+        archer.GetComponent<NPCWeapon>().FireWeapon();
+        target.transform.position = new Vector3(20, 1, 0);
+        Host.Run(3);
+        Assert.Null(Host.Find("Arrow(Clone)"));
+        Assert.Equal(250, target.Health);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AnAirUnitGoesDownOnlyOverItsLandingPoint()
+    {
+        Battlefield(true);
+        NPCBehaviour plane = Unit(5, NPCTeams.TeamA, 0, -10);
+        Host.Step();
+        Transform landing = new GameObject("Landing").transform;
+        plane.GetBehaviouType().LandingPoint = landing;
+        landing.position = new Vector3(-4, 0, -16);
+        plane.RetreatForwardGoesDown();
+        Assert.NotEqual(NPCStates.FlyDown, plane.GetStateMachine().CurrentState);
+        landing.position = new Vector3(plane.transform.position.x, 0, plane.transform.position.z);
+        plane.RetreatForwardGoesDown();
+        Assert.Equal(NPCStates.FlyDown, plane.GetStateMachine().CurrentState);
         Assert.Empty(Host.Exceptions);
     }
 

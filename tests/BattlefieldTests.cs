@@ -64,6 +64,21 @@ public class BattlefieldTests
     }
 
     [Fact]
+    public void StoryBattlefieldIsSetUpWithoutASecondGrid()
+    {
+        Stage.Fresh();
+        Host.RegisterScene("GamePlay", delegate
+        {
+            GameScenes.GamePlay();
+            Host.Objects().Single(go => go.name == "NPCManager").GetComponent<NPCManager>().GridB = null;
+        });
+        Stage.Open("GamePlay");
+        Assert.Equal(3, Units("TeamBUnits").Count);
+        Assert.Equal("300", Stage.Text("TeamAPrice"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void Job8_UnitButtonSelectsItsUnitAndShowsItsSpecification()
     {
         Open(true);
@@ -306,6 +321,17 @@ public class BattlefieldTests
         Assert.Equal(new[] { -1f }, Units("TeamAUnits").Select(u => Mathf.Round(u.transform.position.x)));
         Assert.Equal("1/10", Stage.Text("TeamAMembers"));
         Assert.Equal(1, Manager.TeamACount);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AReleaseOffTheGridEndsTheDrag()
+    {
+        Open(true);
+        Select("Swordsman");
+        Drag(-5, -16, 0, 0);
+        Mouse(-3, -16, null);
+        Assert.Single(Units("TeamAUnits"));
         Assert.Empty(Host.Exceptions);
     }
 

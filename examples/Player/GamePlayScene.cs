@@ -12,7 +12,7 @@ public static partial class GameScenes
     static GameObject cell, offsetPoint, unitButton, heal, blood, explosion;
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
-    static void GamePlay()
+    public static void GamePlay()
     {
         Obj("Directional Light", null).AddComponent<Light>();
         Ground();

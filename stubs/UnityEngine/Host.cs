@@ -177,6 +177,7 @@ namespace UnityEngine
         public static Vector3 mousePosition;
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 
