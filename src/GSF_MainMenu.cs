@@ -10,7 +10,7 @@ public class GSF_MainMenu : MonoBehaviour {
     public Sprite MusicOn;
     public Sprite MusicOff;
     public Button MusicBtn;
-    private int x;
+    private int musicState;
     public GameObject SandBoxGift;
     [Header("Scene Selection")]
     public Scenes NextScene;
@@ -31,7 +31,7 @@ public class GSF_MainMenu : MonoBehaviour {
     public int LoadingSequenceID;                                //加载场景让明广告的ID  //开启后的ID
 
     private AsyncOperation async;
-    private IEnumerator showGuanbi;                                // The running Uuu, so a claim or close can stop it.
+    private IEnumerator showGuanbiRoutine;                         // The running ShowGuanbi, so a claim or close can stop it.
 
 
 
@@ -52,13 +52,13 @@ public class GSF_MainMenu : MonoBehaviour {
         {
             MusicBtn.GetComponent<Image>().sprite = MusicOn;
                 AudioListener.pause = false;
-                x = 0;
+                musicState = 0;
         }
         if (PlayerPrefs.GetInt("Music") == 1)
         {
             MusicBtn.GetComponent<Image>().sprite = MusicOff;
                 AudioListener.pause = true;
-                x = 1;
+                musicState = 1;
         }
        
 
@@ -86,7 +86,7 @@ public class GSF_MainMenu : MonoBehaviour {
             }
             PlayerPrefs.SetInt("LastDay", LastDay);
         }
-        StartCoroutine(showGuanbi = Uuu());
+        StartCoroutine(showGuanbiRoutine = ShowGuanbi());
 
     }
 
@@ -140,15 +140,14 @@ public class GSF_MainMenu : MonoBehaviour {
         // straight away.
         if (PlayerPrefs.GetInt("HomeAndio") == 1)
         {
-            int Adds = 100;
-            SaveData.Instance.Gems = SaveData.Instance.Gems +  Adds;
+            SaveData.Instance.Gems += 100;
             PlayerPrefs.SetInt("fenshu", SaveData.Instance.Gems);
             PlayerPrefs.SetInt("HomeAndio", 0);
         }
 
         
     }
-    IEnumerator Uuu()
+    IEnumerator ShowGuanbi()
     {
         // The guanbi button appears only after three seconds.
         yield return new WaitForSeconds(3f);
@@ -156,20 +155,20 @@ public class GSF_MainMenu : MonoBehaviour {
     }
     public void MusicClick()
     {
-        // x cycles 0 -> 1 -> 2 -> 0. A value of 1 means sound is off. It must match the "Music"
-        // pref that Start reads, which is why Start seeds x from that pref.
-        x++;
-        if (x == 1)
+        // musicState cycles 0 -> 1 -> 2 -> 0. A value of 1 means sound is off. It must match the
+        // "Music" pref that Start reads, which is why Start seeds musicState from that pref.
+        musicState++;
+        if (musicState == 1)
         {
             MusicBtn.GetComponent<Image>().sprite = MusicOff;
                 AudioListener.pause = true;
             PlayerPrefs.SetInt("Music", 1);
         }
-        if (x == 2)
+        if (musicState == 2)
         {
             MusicBtn.GetComponent<Image>().sprite = MusicOn;
                 AudioListener.pause = false;
-                x = 0;
+                musicState = 0;
             PlayerPrefs.SetInt("Music", 0);
 
         }
@@ -240,17 +239,16 @@ public class GSF_MainMenu : MonoBehaviour {
         }
         if (PlayerPrefs.GetInt("Hei") != 1)
         {
-            int Adds = 100;
-            SaveData.Instance.Gems = SaveData.Instance.Gems + Adds;
+            SaveData.Instance.Gems += 100;
             PlayerPrefs.SetInt("fenshu", SaveData.Instance.Gems);
             BG.SetActive(false);
         }
-        StopCoroutine(showGuanbi);
+        StopCoroutine(showGuanbiRoutine);
     }
     public void Onclickguanbi()
     {
         BG.SetActive(false);
-        StopCoroutine(showGuanbi);
+        StopCoroutine(showGuanbiRoutine);
     }
     //开始游戏按钮
     public void SandboxMode()
