@@ -71,7 +71,7 @@ public class ButtonsInstantiateManager : MonoBehaviour
                     Objs[j].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[characterID].Icon;
                     Objs[j].GetComponent<ShowImageOnButtons>().characterId = characterID;
                     Objs[j].GetComponent<ShowImageOnButtons>().UpgradeId = 0;
-                    Objs[j].GetComponent<ShowImageOnButtons>().x = j;
+                    Objs[j].GetComponent<ShowImageOnButtons>().EpicIndex = j;
                     Objs[j].GetComponent<ShowImageOnButtons>().specification = specification;
                     Objs[j].GetComponent<ShowImageOnButtons>().Locked = Locked;
                     Objs[j].GetComponent<ShowImageOnButtons>().EpicStartingIndex = EpicNumber;

@@ -10,7 +10,7 @@ public class ShowImageOnButtons : MonoBehaviour
     public Sprite picture;
     public int characterId;
     public int UpgradeId;
-    public int x;
+    public int EpicIndex;
     public int EpicStartingIndex;
     public ShowSpecificationOfArmyMan specification;
     public GameObject Locked;
