@@ -408,9 +408,9 @@ public class NPCManager : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Called after a unit dies; trans is that unit, and the action camera follows it.
+    /// Called after a unit dies; DeadNPC is that unit, and the action camera follows it.
     /// </summary>
-    public void EndBattle(NPCBehaviour trans)
+    public void EndBattle(NPCBehaviour DeadNPC)
     {
 
         CurrentTeamA.text = TeamACount.ToString();
@@ -424,7 +424,7 @@ public class NPCManager : MonoBehaviour {
                 GameManager.Instance.TaskComplete();
                 SaveData.Instance.Gems += 10;
                 PlayerPrefs.SetInt("fenshu", SaveData.Instance.Gems);
-                ActivateActionCam(trans.transform);
+                ActivateActionCam(DeadNPC.transform);
 
                 StartCoroutine(FadeActive(BattleCompleted, 1));
 
@@ -436,7 +436,7 @@ public class NPCManager : MonoBehaviour {
                 CompleteGameDeadTeamA.text = (TeamATotal - TeamACount).ToString();
 
                 CompleteGameTotalTeamB.text = TeamBTotal.ToString();
-                CompleteGameKilledTeamB.text = (TeamATotal - TeamACount).ToString(); ;
+                CompleteGameKilledTeamB.text = (TeamATotal - TeamACount).ToString();
                 CompleteGameDeadTeamB.text = (TeamBTotal - TeamBCount).ToString();
 
                 // Both counts can only be equal here when both are zero, because this block runs
@@ -467,9 +467,9 @@ public class NPCManager : MonoBehaviour {
             {
                 GameManager.Instance.Prefab_to_Instantiate = null;
                 GameManager.Instance.TaskComplete();
-                if (trans.Team == NPCTeams.TeamB)
+                if (DeadNPC.Team == NPCTeams.TeamB)
                 {
-                    ActivateActionCam(trans.transform);
+                    ActivateActionCam(DeadNPC.transform);
                 }
                 StartCoroutine(FadeActive(BattleCompleted, 1));
 
@@ -479,7 +479,7 @@ public class NPCManager : MonoBehaviour {
                 CompleteGameDeadTeamA.text = (TeamATotal - TeamACount).ToString();
 
                 CompleteGameTotalTeamB.text = TeamBTotal.ToString();
-                CompleteGameKilledTeamB.text = (TeamATotal - TeamACount).ToString(); ;
+                CompleteGameKilledTeamB.text = (TeamATotal - TeamACount).ToString();
                 CompleteGameDeadTeamB.text = (TeamBTotal - TeamBCount).ToString();
 
             }
@@ -488,9 +488,9 @@ public class NPCManager : MonoBehaviour {
                 GameManager.Instance.Prefab_to_Instantiate = null;
                 GameManager.Instance.GameLoose(1);
 
-                if (trans.Team == NPCTeams.TeamA)
+                if (DeadNPC.Team == NPCTeams.TeamA)
                 {
-                    ActivateActionCam(trans.transform);
+                    ActivateActionCam(DeadNPC.transform);
                 }
                 StartCoroutine(FadeActive(BattleLoose, 1));
                 FailGameTotalTeamA.text = TeamATotal.ToString();
@@ -498,7 +498,7 @@ public class NPCManager : MonoBehaviour {
                 FailGameDeadTeamA.text = (TeamATotal - TeamACount).ToString();
 
                 FailGameTotalTeamB.text = TeamBTotal.ToString();
-                FailGameKilledTeamB.text = (TeamATotal - TeamACount).ToString(); ;
+                FailGameKilledTeamB.text = (TeamATotal - TeamACount).ToString();
                 FailGameDeadTeamB.text = (TeamBTotal - TeamBCount).ToString();
             }
         }
@@ -531,18 +531,18 @@ public class NPCManager : MonoBehaviour {
     private void GenerateGrid(Transform ParentObj , bool isPlayer , Material M1 , Material M2)
     {
         float currentWidth = 0;
-        float index = 0;
+        int rowIndex = 0;
         while (currentWidth < Rows * CellOffset)
         {
             float currentHeight = 0;
-            float index1 = 0;
+            int columnIndex = 0;
             while (currentHeight < Columns * CellOffset)
             {
-                GameObject G = Instantiate(Cell, Vector3.zero, ParentObj.transform.rotation) as GameObject;
+                GameObject G = Instantiate(Cell, Vector3.zero, ParentObj.transform.rotation);
 
                 G.tag = ParentObj.tag;
                 // Parity of the summed indices alternates the two materials like a chessboard.
-                if ((((int)index + (int)index1) & 1) == 1)
+                if (((rowIndex + columnIndex) & 1) == 1)
                 {
                     //Odd
                     G.GetComponent<MeshRenderer>().material = M1;
@@ -569,10 +569,10 @@ public class NPCManager : MonoBehaviour {
 
 
                 currentHeight += CellOffsetZ;
-                index1++;
+                columnIndex++;
             }
             currentWidth += CellOffset;
-            index++;
+            rowIndex++;
         }
     } 
     #endregion
