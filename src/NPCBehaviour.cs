@@ -1082,8 +1082,7 @@ public class NPCBehaviour : MonoBehaviour
                             AttackTime = 0.0f;
                             NPC_Weapon.FireWeapon();
                             Source.PlayOneShot(NPCManager.Instance.GetRandomClip());
-                            float randomPitch = UnityEngine.Random.Range(0.4f, 1.0f);
-                            Source.pitch = randomPitch;
+                            Source.pitch = UnityEngine.Random.Range(0.4f, 1.0f);
 
                             if (Clip != null)
                             {
@@ -1311,14 +1310,14 @@ public class NPCBehaviour : MonoBehaviour
         }
     }
 
-    public void ReceiveHeal(float HealAmount, GameObject objj)
+    public void ReceiveHeal(float HealAmount, GameObject HealEffect)
     {
         // Heals add up to TotalHealth. A heal that would overshoot clamps to the cap, and at full
         // health nothing changes and no effect spawns.
         if (HealAmount + Health <= TotalHealth)
         {
             Health = HealAmount + Health;
-            PoolManager.Pools["Projectiles"].Spawn(objj, this.transform.position, Quaternion.identity);
+            PoolManager.Pools["Projectiles"].Spawn(HealEffect, this.transform.position, Quaternion.identity);
             if (debug)
             {
                 print(Health);
@@ -1327,7 +1326,7 @@ public class NPCBehaviour : MonoBehaviour
         else if (Health < TotalHealth)
         {
             Health = TotalHealth;
-            PoolManager.Pools["Projectiles"].Spawn(objj, this.transform.position, Quaternion.identity);
+            PoolManager.Pools["Projectiles"].Spawn(HealEffect, this.transform.position, Quaternion.identity);
         }
     }
 
@@ -1457,7 +1456,7 @@ public class NPCBehaviour : MonoBehaviour
                 this.gameObject.AddComponent<DeathMovement>();
                 break;
             case DeadType.ByReplacingObject:
-                GameObject objOfDead = Instantiate(NPC_BehaviourType.DeadReplacement, this.transform.position, this.transform.rotation) as GameObject;
+                GameObject objOfDead = Instantiate(NPC_BehaviourType.DeadReplacement, this.transform.position, this.transform.rotation);
                 List<SkinnedMeshRenderer> skin_mesh = new List<SkinnedMeshRenderer>();
                 List<MeshRenderer> mesh_renderer = new List<MeshRenderer>();
                 objOfDead.GetComponentsInChildren<SkinnedMeshRenderer>(skin_mesh);
@@ -1489,7 +1488,7 @@ public class NPCBehaviour : MonoBehaviour
         {
             case DeadType.ByReplacingObject:
                 GameObject objOfDead = Instantiate(NPC_BehaviourType.DeadReplacement,
-                this.transform.position, this.transform.rotation) as GameObject;
+                this.transform.position, this.transform.rotation);
                 List<SkinnedMeshRenderer> skin_mesh = new List<SkinnedMeshRenderer>();
                 List<MeshRenderer> mesh_renderer = new List<MeshRenderer>();
                 objOfDead.GetComponentsInChildren<SkinnedMeshRenderer>(skin_mesh);
