@@ -117,7 +117,7 @@ public class NPCSpawner : MonoBehaviour
         }
     }
 
-    private float tmptime = 0;
+    private float capWarningTime = 0;
     // Update is called once per frame
     void Update()
     {
@@ -207,7 +207,7 @@ public class NPCSpawner : MonoBehaviour
 				// passes this check whatever MeleePlacedA is.
 				if (MeleePlacedA < MeleeCapAmount || GameMeta.GetCharacterMeta(GameManager.Instance.characterId, GameManager.Instance.UpgradeId).CharacterName != "Kamikaze")
 				{
-					tmptime = 0;
+					capWarningTime = 0;
                     // Team A units are turned 180 degrees about Y, and team B units use no
                     // rotation, so the two teams face each other.
                     GameObject Obj = Instantiate(GameManager.Instance.Prefab_to_Instantiate, hit.transform.position + offset, Quaternion.Euler(new Vector3(0, -180, 0)));
@@ -254,11 +254,11 @@ public class NPCSpawner : MonoBehaviour
                     // The cap warning pulses about every 15 calls while the mouse is held over a
                     // blocked cell. Each call adds 0.01 and fires at 0.15, so the rate follows the
                     // frame rate, not real time.
-                    tmptime += 0.01f;
-                    if (tmptime >= 0.15f)
+                    capWarningTime += 0.01f;
+                    if (capWarningTime >= 0.15f)
                     {
                         Info.ScaleUp(2f);
-                        tmptime = 0;
+                        capWarningTime = 0;
                     }
                 }
 
@@ -282,7 +282,7 @@ public class NPCSpawner : MonoBehaviour
 				GameManager.Instance.isPlacing = true;
 				if (MeleePlacedB < MeleeCapAmount || GameMeta.GetCharacterMeta(GameManager.Instance.characterId, GameManager.Instance.UpgradeId).CharacterName != "Kamikaze")
 				{
-                    tmptime = 0;
+                    capWarningTime = 0;
                     GameObject Obj = Instantiate(GameManager.Instance.Prefab_to_Instantiate, hit.transform.position + offset, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
                     Obj.GetComponent<NPCBehaviour>().Team = NPCTeams.TeamB;
 
@@ -304,11 +304,11 @@ public class NPCSpawner : MonoBehaviour
                 }
 				else
                 {
-                    tmptime += 0.01f;
-                    if (tmptime >= 0.15f)
+                    capWarningTime += 0.01f;
+                    if (capWarningTime >= 0.15f)
                     {
                         Info.ScaleUp(2f);
-                        tmptime = 0;
+                        capWarningTime = 0;
                     }
                 }
             }
