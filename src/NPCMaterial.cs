@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Resolves the parent unit and the renderer at Start; Init can also be called directly to run the
-/// same lookup.
+/// Resolves the parent unit at Start; Init can also be called directly to run the same lookup.
 /// </summary>
 public class NPCMaterial : MonoBehaviour {
 
@@ -18,6 +17,5 @@ public class NPCMaterial : MonoBehaviour {
     public void Init()
     {
         NPC_Main = GetComponentInParent<NPCBehaviour>();
-        SkinnedMeshRenderer Ren = GetComponent<SkinnedMeshRenderer>();
     }
 }
