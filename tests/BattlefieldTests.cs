@@ -52,7 +52,7 @@ public class BattlefieldTests
     static NPCManager Manager { get { return NPCManager.Instance; } }
 
     [Fact]
-    public void Job7_StoryBattlefieldShowsGridAEnemyTeamAndLevelBudget()
+    public void StoryBattlefieldShowsGridAEnemyTeamAndLevelBudget()
     {
         Open(false);
         Assert.True(Manager.GridA.activeInHierarchy);
@@ -79,7 +79,7 @@ public class BattlefieldTests
     }
 
     [Fact]
-    public void Job8_UnitButtonSelectsItsUnitAndShowsItsSpecification()
+    public void UnitButtonSelectsItsUnitAndShowsItsSpecification()
     {
         Open(true);
         Select("Archer");
@@ -89,7 +89,7 @@ public class BattlefieldTests
     }
 
     [Fact]
-    public void Job9_PressingAGridCellPlacesThenRemovesAUnit()
+    public void PressingAGridCellPlacesThenRemovesAUnit()
     {
         Open(false);
         Select("Swordsman");

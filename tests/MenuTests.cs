@@ -40,7 +40,7 @@ public class MenuTests
     static string MusicSprite { get { return Stage.Find<Image>("Music").sprite.name; } }
     static (int, int) HeiBai { get { return (PlayerPrefs.GetInt("Hei"), PlayerPrefs.GetInt("Bai")); } }
 
-    // Job 1
+    // Opening the menu
     [Fact]
     public void SplashOpensTheMenuWithSavedGemsTheDayGiftAndTheCloseButtonAfterThreeSeconds()
     {
@@ -99,7 +99,7 @@ public class MenuTests
         Assert.Equal("70", Stage.Text("Gems"));
     }
 
-    // Job 2
+    // Music
     [Fact]
     public void MusicButtonCyclesOffAndOnAndTheNextRunStartsFromTheSavedChoice()
     {
@@ -119,7 +119,7 @@ public class MenuTests
         Assert.Equal("MusicOff", MusicSprite);
     }
 
-    // Job 3
+    // Menu gems
     [Fact]
     public void MenuGemsComeFromTheGiftTheVideoAndTheCallbacksAndAreSaved()
     {
@@ -165,7 +165,7 @@ public class MenuTests
         Assert.Equal("200", Stage.Text("Gems"));
     }
 
-    // Job 4
+    // Gift panels
     [Fact]
     public void GiftPanelsCloseAndAskTheActivity()
     {
@@ -206,7 +206,7 @@ public class MenuTests
         Assert.Equal(on ? "0" : "50", Stage.Text("Gems"));
     }
 
-    // Job 5
+    // Admanager
     [Fact]
     public void AdmanagerIsOneInstanceKeptAcrossScenesAndReachesTheActivity()
     {
@@ -236,7 +236,7 @@ public class MenuTests
         Assert.Equal((0, 1), HeiBai);
     }
 
-    // Job 6
+    // Menu navigation
     [Fact]
     public void SandboxOpensBehindItsVideoGiftThenLoadsTheBattlefieldInSandbox()
     {
